@@ -20,6 +20,12 @@ namespace BackEnd.Tests
         static string AddOrder(Browser browser, int orderNo, string shopName, int small, int large)
             => browser.Post("/Home/AddRecord", $"orderNo={orderNo}&billNo={orderNo + 100}&shopName={shopName}&small={small}&large={large}&zone=Zone - 2");
 
+        void AddTwoOrders()
+        {
+            AddOrder(admin, 1, "Alpha Store", 2, 1);
+            AddOrder(admin, 2, "Beta Mart", 1, 0);
+        }
+
         static string Row(int orderNo, string shopName, int small, int large, int amount)
             => $"<td>{orderNo}</td><td>{orderNo + 100}</td><td>{shopName}</td><td>{small}</td><td>{large}</td><td>{amount}</td><td>Zone - 2</td><td>{today}</td>";
 
@@ -92,8 +98,7 @@ namespace BackEnd.Tests
         [Fact]
         public void AllOrdersListsEveryOrderAndTheTotal()
         {
-            AddOrder(admin, 1, "Alpha Store", 2, 1);
-            AddOrder(admin, 2, "Beta Mart", 1, 0);
+            AddTwoOrders();
             var list = admin.Get("/Home/AllOrders");
             Assert.Contains("href=\"/Home/EditRecord?orderNo=1\"", list);
             Assert.Contains("href=\"/Home/DeleteRecord?orderNo=2\"", list);
@@ -113,8 +118,7 @@ namespace BackEnd.Tests
         [Fact]
         public void DeletingAnOrderRemovesOnlyThatOrder()
         {
-            AddOrder(admin, 1, "Alpha Store", 2, 1);
-            AddOrder(admin, 2, "Beta Mart", 1, 0);
+            AddTwoOrders();
             var list = admin.Get("/Home/DeleteRecord?orderNo=1");
             Assert.DoesNotContain("Alpha Store", list);
             Assert.Contains(Row(2, "Beta Mart", 1, 0, 520), list);
@@ -126,8 +130,7 @@ namespace BackEnd.Tests
             var search = admin.Get("/Home/Search");
             Assert.Contains("action=\"/Home/SearchByName\"", search);
             Assert.Contains("action=\"/Home/SearchOrderNo\"", search);
-            AddOrder(admin, 1, "Alpha Store", 2, 1);
-            AddOrder(admin, 2, "Beta Mart", 1, 0);
+            AddTwoOrders();
             site.Sql("INSERT INTO Record (orderNo, billNo, shopName, small, large, amount, zone, date) VALUES (3, 103, 'Alpha Store', 0, 1, 720, 'Zone - 2', '01/01/2020')");
             var byName = admin.Post("/Home/SearchByName", "searchRec=lpha");
             Assert.Contains(Row(1, "Alpha Store", 2, 1, 1760), byName);
@@ -142,8 +145,7 @@ namespace BackEnd.Tests
         [Fact]
         public void SearchByOrderNumberListsThatOrderAndItsAmount()
         {
-            AddOrder(admin, 1, "Alpha Store", 2, 1);
-            AddOrder(admin, 2, "Beta Mart", 1, 0);
+            AddTwoOrders();
             var found = admin.Post("/Home/SearchOrderNo", "searchRec=2");
             Assert.Contains(Row(2, "Beta Mart", 1, 0, 520), found);
             Assert.DoesNotContain("Alpha Store", found);
