@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using Xunit;
 
 namespace BackEnd.Tests
@@ -18,7 +19,7 @@ namespace BackEnd.Tests
         }
 
         static string AddOrder(Browser browser, int orderNo, string shopName, int small, int large)
-            => browser.Post("/Home/AddRecord", $"orderNo={orderNo}&billNo={orderNo + 100}&shopName={shopName}&small={small}&large={large}&zone=Zone - 2");
+            => browser.Send("/Home/AddRecord", $"orderNo={orderNo}&billNo={orderNo + 100}&shopName={shopName}&small={small}&large={large}&zone=Zone - 2");
 
         void AddTwoOrders()
         {
@@ -49,15 +50,16 @@ namespace BackEnd.Tests
         [Fact]
         public void AdminPagesSendAVisitorWithoutTheSessionToLogin()
         {
-            var visitor = new Browser();
+            var visitor = new Browser().LogIn();
+            visitor.Get("/Home/Logout");
             foreach (var page in new[] { "Welcome", "Search", "AllOrders", "Zone1", "Zone5", "EditRecord?orderNo=1", "SearchByName", "SearchOrderNo" })
             {
                 Assert.Contains(LoginPage, visitor.Get("/Home/" + page));
             }
             Assert.Contains(LoginPage, AddOrder(visitor, 1, "Alpha Store", 2, 1));
             AddOrder(admin, 2, "Beta Mart", 1, 0);
-            Assert.Contains(LoginPage, visitor.Post("/Home/UpdateRecord", "orderNo=2&billNo=1&small=9&large=9"));
-            Assert.Contains(LoginPage, visitor.Get("/Home/DeleteRecord?orderNo=2"));
+            Assert.Contains(LoginPage, visitor.Send("/Home/UpdateRecord", "orderNo=2&billNo=1&small=9&large=9"));
+            Assert.Contains(LoginPage, visitor.Send("/Home/DeleteRecord", "orderNo=2"));
             Assert.DoesNotContain("Alpha Store", admin.Get("/Home/AllOrders"));
             Assert.Contains(Row(2, "Beta Mart", 1, 0, 520), admin.Get("/Home/AllOrders"));
         }
@@ -92,7 +94,9 @@ namespace BackEnd.Tests
         public void AddingAnOrderStoresItsAmountAndTodaysDate()
         {
             Assert.Contains("<h2>Welcome</h2>", AddOrder(admin, 1, "Alpha Store", 2, 1));
-            Assert.Contains(Row(1, "Alpha Store", 2, 1, 1760), admin.Get("/Home/AllOrders"));
+            var list = admin.Get("/Home/AllOrders");
+            Assert.Contains(Row(1, "Alpha Store", 2, 1, 1760), list);
+            Assert.Throws<HttpRequestException>(() => admin.Post("/Home/AddRecord", "orderNo=3&zone=Zone - 2"));
         }
 
         [Fact]
@@ -101,7 +105,7 @@ namespace BackEnd.Tests
             AddTwoOrders();
             var list = admin.Get("/Home/AllOrders");
             Assert.Contains("href=\"/Home/EditRecord?orderNo=1\"", list);
-            Assert.Contains("href=\"/Home/DeleteRecord?orderNo=2\"", list);
+            Assert.Contains("action=\"/Home/DeleteRecord?orderNo=2\"", list);
             Assert.Contains("Total: 2280", list);
         }
 
@@ -112,14 +116,17 @@ namespace BackEnd.Tests
             var form = admin.Get("/Home/EditRecord?orderNo=1");
             Assert.Contains("action=\"/Home/UpdateRecord\"", form);
             Assert.Contains("name=\"small\" value=\"2\"", form);
-            Assert.Contains(Row(1, "Alpha Store", 1, 3, 2680), admin.Post("/Home/UpdateRecord", "orderNo=1&billNo=101&small=1&large=3"));
+            Assert.Contains(Row(1, "Alpha Store", 1, 3, 2680), admin.Send("/Home/UpdateRecord", "orderNo=1&billNo=101&small=1&large=3"));
+            Assert.Throws<HttpRequestException>(() => admin.Post("/Home/UpdateRecord", "orderNo=1&billNo=101&small=9&large=9"));
         }
 
         [Fact]
         public void DeletingAnOrderRemovesOnlyThatOrder()
         {
             AddTwoOrders();
-            var list = admin.Get("/Home/DeleteRecord?orderNo=1");
+            Assert.Throws<HttpRequestException>(() => admin.Get("/Home/DeleteRecord?orderNo=1"));
+            Assert.Throws<HttpRequestException>(() => admin.Post("/Home/DeleteRecord", "orderNo=1"));
+            var list = admin.Send("/Home/DeleteRecord", "orderNo=1");
             Assert.DoesNotContain("Alpha Store", list);
             Assert.Contains(Row(2, "Beta Mart", 1, 0, 520), list);
         }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -59,14 +60,19 @@ namespace BackEnd.Tests
     public class Browser
     {
         readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri("http://127.0.0.1:8080") };
+        string token;
 
         public string Get(string path) => Read(client.GetAsync(path).Result);
 
         public string Post(string path, string form) => Read(client.PostAsync(path, new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result);
 
+        // Posts a form as the site's own forms do, with the anti-forgery token of an order form.
+        public string Send(string path, string form) => Post(path, form + "&__RequestVerificationToken=" + Uri.EscapeDataString(token));
+
         public Browser LogIn()
         {
             Post("/Home/LoginOK", "name=shopadmin&password=" + Site.Password);
+            token = Regex.Match(Get("/Home/Zone1"), "__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)").Groups[1].Value;
             return this;
         }
 

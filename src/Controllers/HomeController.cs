@@ -175,6 +175,7 @@ namespace MvcApplication1.Controllers
         }
 
         //add new record
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult AddRecord(Record rec)
         {
             if((string)Session["user"]==admin){
@@ -195,6 +196,7 @@ namespace MvcApplication1.Controllers
             }
         }
         //update record
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult UpdateRecord(Record rec)
         {
             if ((string)Session["user"] == admin)
@@ -223,6 +225,7 @@ namespace MvcApplication1.Controllers
             }
         }
         //delete record
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteRecord()
         {
             if ((string)Session["user"] == admin)
