@@ -8,6 +8,7 @@ namespace BackEnd.Tests
     public class HomeTests
     {
         const string LoginPage = "<h2>Login</h2>";
+        const string OrderWithoutAmount = "INSERT INTO Record (orderNo, billNo, shopName, zone, date) VALUES (4, 104, 'Alpha Kiosk', 'Zone - 2', '01/01/2020')";
         static readonly string today = DateTime.Now.ToString("dd/MM/yyyy");
         readonly Site site;
         readonly Browser admin = new Browser().LogIn();
@@ -94,8 +95,10 @@ namespace BackEnd.Tests
         public void AddingAnOrderStoresItsAmountAndTodaysDate()
         {
             Assert.Contains("<h2>Welcome</h2>", AddOrder(admin, 1, "Alpha Store", 2, 1));
+            admin.Send("/Home/AddRecord", "orderNo=2&billNo=102&shopName=Beta Mart&small=1&large=&zone=Zone - 2");
             var list = admin.Get("/Home/AllOrders");
             Assert.Contains(Row(1, "Alpha Store", 2, 1, 1760), list);
+            Assert.Contains("<td>Beta Mart</td><td>1</td><td></td><td>520</td>", list);
             Assert.Throws<HttpRequestException>(() => admin.Post("/Home/AddRecord", "orderNo=3&zone=Zone - 2"));
         }
 
@@ -103,6 +106,7 @@ namespace BackEnd.Tests
         public void AllOrdersListsEveryOrderAndTheTotal()
         {
             AddTwoOrders();
+            site.Sql(OrderWithoutAmount);
             var list = admin.Get("/Home/AllOrders");
             Assert.Contains("href=\"/Home/EditRecord?orderNo=1\"", list);
             Assert.Contains("action=\"/Home/DeleteRecord?orderNo=2\"", list);
@@ -117,6 +121,7 @@ namespace BackEnd.Tests
             Assert.Contains("action=\"/Home/UpdateRecord\"", form);
             Assert.Contains("name=\"small\" value=\"2\"", form);
             Assert.Contains(Row(1, "Alpha Store", 1, 3, 2680), admin.Send("/Home/UpdateRecord", "orderNo=1&billNo=101&small=1&large=3"));
+            Assert.Contains("<td></td><td>3</td><td>2160</td>", admin.Send("/Home/UpdateRecord", "orderNo=1&billNo=101&small=&large=3"));
             Assert.Throws<HttpRequestException>(() => admin.Post("/Home/UpdateRecord", "orderNo=1&billNo=101&small=9&large=9"));
         }
 
@@ -139,6 +144,7 @@ namespace BackEnd.Tests
             Assert.Contains("action=\"/Home/SearchOrderNo\"", search);
             AddTwoOrders();
             site.Sql("INSERT INTO Record (orderNo, billNo, shopName, small, large, amount, zone, date) VALUES (3, 103, 'Alpha Store', 0, 1, 720, 'Zone - 2', '01/01/2020')");
+            site.Sql(OrderWithoutAmount);
             var byName = admin.Post("/Home/SearchByName", "searchRec=lpha");
             Assert.Contains(Row(1, "Alpha Store", 2, 1, 1760), byName);
             Assert.DoesNotContain("Beta Mart", byName);
@@ -157,6 +163,8 @@ namespace BackEnd.Tests
             Assert.Contains(Row(2, "Beta Mart", 1, 0, 520), found);
             Assert.DoesNotContain("Alpha Store", found);
             Assert.Contains("Subtotal: 520", found);
+            site.Sql(OrderWithoutAmount);
+            Assert.Contains("Subtotal: 0", admin.Post("/Home/SearchOrderNo", "searchRec=4"));
         }
 
         [Fact]

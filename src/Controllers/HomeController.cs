@@ -56,7 +56,7 @@ namespace MvcApplication1.Controllers
                 float total = 0;
                 foreach (var rec in ent.Records)
                 { 
-                    total+=(float)rec.amount;
+                    total+=(float)(rec.amount ?? 0);
                 }
                 ViewBag.Total = total;
                 return View(ent.Records.ToList());
@@ -184,7 +184,7 @@ namespace MvcApplication1.Controllers
                 float large=720;
 
                 rec.date = DateTime.Now.ToString("dd/MM/yyyy");
-                rec.amount = (float?)(rec.small * small + rec.large * large);
+                rec.amount = (float?)((rec.small ?? 0) * small + (rec.large ?? 0) * large);
 
                 ent.Records.InsertOnSubmit(rec);
                 ent.SubmitChanges();
@@ -205,7 +205,7 @@ namespace MvcApplication1.Controllers
                 float small = 520;
                 float large = 720;
                 string date = DateTime.Now.ToString("dd/MM/yyyy");
-                rec.amount = (float?)(rec.small * small + rec.large * large);
+                rec.amount = (float?)((rec.small ?? 0) * small + (rec.large ?? 0) * large);
 
                 var n = ent.Records.Where(x => x.orderNo == rec.orderNo);
                 foreach (var row in n)
@@ -275,7 +275,7 @@ namespace MvcApplication1.Controllers
 
                     foreach (var row in n)
                     {
-                        Subtotal += (float)row.amount;
+                        Subtotal += (float)(row.amount ?? 0);
                         li.Add(row);
                     }
                     ViewBag.SubTotal = Subtotal;
@@ -305,7 +305,7 @@ namespace MvcApplication1.Controllers
 
                     foreach (var row in n)
                     {
-                        Subtotal += (float)row.amount;
+                        Subtotal += (float)(row.amount ?? 0);
                         li.Add(row);
                     }
                     ViewBag.SubTotal = Subtotal;
