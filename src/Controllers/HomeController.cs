@@ -17,8 +17,8 @@ namespace MvcApplication1.Controllers
         }
         public ActionResult LoginOK(Login adm)
         {
-            var n = ent.Logins.Where(x => x.name == adm.name && x.password == adm.password);
-            if (n.Count() > 0)
+            var matches = ent.Logins.Where(x => x.name == adm.name && x.password == adm.password);
+            if (matches.Count() > 0)
             {
                 Session["user"] = adm.name;
                 return RedirectToAction("../Home/Welcome");
@@ -160,18 +160,18 @@ namespace MvcApplication1.Controllers
                 return Json(true, JsonRequestBehavior.AllowGet);
             }
             int orderID = int.Parse(Request["checkOrderNo"]);
-            var asd = ent.Records.Where(x => x.orderNo == orderID);
-            bool name;
-            if (asd.Count() == 0)
+            var matches = ent.Records.Where(x => x.orderNo == orderID);
+            bool taken;
+            if (matches.Count() == 0)
             {
-                name = false;
+                taken = false;
             }
             else
             {
-                name = true;
+                taken = true;
             }
             // true => ye order no pehle se hai
-            return Json(name, JsonRequestBehavior.AllowGet);
+            return Json(taken, JsonRequestBehavior.AllowGet);
         }
 
         //add new record
@@ -207,8 +207,8 @@ namespace MvcApplication1.Controllers
                 string date = DateTime.Now.ToString("dd/MM/yyyy");
                 rec.amount = (float?)((rec.small ?? 0) * small + (rec.large ?? 0) * large);
 
-                var n = ent.Records.Where(x => x.orderNo == rec.orderNo);
-                foreach (var row in n)
+                var matches = ent.Records.Where(x => x.orderNo == rec.orderNo);
+                foreach (var row in matches)
                 { 
                     row.billNo=rec.billNo;
                     row.small = rec.small;
@@ -231,8 +231,8 @@ namespace MvcApplication1.Controllers
             if ((string)Session["user"] == admin)
             {
                 int orderNo=int.Parse(Request["orderNo"]);
-                var n = ent.Records.First(x => x.orderNo == orderNo);
-                ent.Records.DeleteOnSubmit(n);
+                var record = ent.Records.First(x => x.orderNo == orderNo);
+                ent.Records.DeleteOnSubmit(record);
                 ent.SubmitChanges();
                 return RedirectToAction("../Home/AllOrders");
             }
@@ -248,8 +248,8 @@ namespace MvcApplication1.Controllers
             if ((string)Session["user"] == admin)
             {
                 int orderNo = int.Parse(Request["orderNo"]);
-                var n = ent.Records.Where(x => x.orderNo == orderNo);
-                return View(n);
+                var matches = ent.Records.Where(x => x.orderNo == orderNo);
+                return View(matches);
             }
             else
             {
@@ -265,7 +265,7 @@ namespace MvcApplication1.Controllers
                 float Subtotal = 0;
                 List<Record> li = new List<Record>();
                 string content = Request["searchRec"];
-                var n = ent.Records.Where(x => x.shopName.Contains(content) || x.date.Equals(content));
+                var matches = ent.Records.Where(x => x.shopName.Contains(content) || x.date.Equals(content));
                 if (content == null)
                 {
                     li = null;
@@ -273,7 +273,7 @@ namespace MvcApplication1.Controllers
                 else
                 {
 
-                    foreach (var row in n)
+                    foreach (var row in matches)
                     {
                         Subtotal += (float)(row.amount ?? 0);
                         li.Add(row);
@@ -295,7 +295,7 @@ namespace MvcApplication1.Controllers
                 float Subtotal = 0;
                 List<Record> li = new List<Record>();
                 string content = Request["searchRec"];
-                var n = ent.Records.Where(x => x.orderNo == int.Parse(content));
+                var matches = ent.Records.Where(x => x.orderNo == int.Parse(content));
                 if (content == null)
                 {
                     li = null;
@@ -303,7 +303,7 @@ namespace MvcApplication1.Controllers
                 else
                 {
 
-                    foreach (var row in n)
+                    foreach (var row in matches)
                     {
                         Subtotal += (float)(row.amount ?? 0);
                         li.Add(row);
