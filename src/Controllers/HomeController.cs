@@ -184,7 +184,7 @@ namespace MvcApplication1.Controllers
                 float large=720;
 
                 rec.date = DateTime.Now.ToString("dd/MM/yyyy");
-                rec.amount = (float?)((rec.small ?? 0) * small + (rec.large ?? 0) * large);
+                rec.amount = (rec.small ?? 0) * small + (rec.large ?? 0) * large;
 
                 ent.Records.InsertOnSubmit(rec);
                 ent.SubmitChanges();
@@ -205,7 +205,7 @@ namespace MvcApplication1.Controllers
                 float small = 520;
                 float large = 720;
                 string date = DateTime.Now.ToString("dd/MM/yyyy");
-                rec.amount = (float?)((rec.small ?? 0) * small + (rec.large ?? 0) * large);
+                rec.amount = (rec.small ?? 0) * small + (rec.large ?? 0) * large;
 
                 var matches = ent.Records.Where(x => x.orderNo == rec.orderNo);
                 foreach (var row in matches)
